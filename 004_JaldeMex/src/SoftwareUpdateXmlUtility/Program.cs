@@ -33,8 +33,8 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
                     // The output directory comes from the update service, not from the command
                     // line, so it is only available after Initialize.
                     XmlConfigFileGenerator xmlConfigFileGenerator = new XmlConfigFileGenerator(
-                        directoryPath: softwareUpdateUtility.XmlConfigDirectoryPath,
-                        actionType: commandArguments.Action,
+                        xmlFolderPath: softwareUpdateUtility.XmlConfigDirectoryPath,
+                        action: commandArguments.Action,
                         guid: commandArguments.Guid,
                         name: commandArguments.Name,
                         version: commandArguments.Version);
