@@ -48,6 +48,7 @@ public class ConfigBrowseProviderTests
         Assert.Equal("Child", child.Name);
         Assert.Same(root.Children[0].Entity, child.Entity);
         Assert.Null(child.Children);
+        Assert.Null(child.CopyWithDirectChildren().Children);
     }
 
     [Fact]

@@ -79,6 +79,23 @@ public class FrmModelTests
     }
 
     [Fact]
+    public void DisplaySectionsSpanSeveralQuotedLines()
+    {
+        var form = Parse(
+            "FORM \"control\", \"CTRL\";",
+            "1: \"NUMBER\", 10, readonly;",
+            "2: \"NAME\", 35, readwrite;",
+            "3: \"DESC\", 40, readwrite;",
+            "NORMAL \"Number {1}\"",
+            "\"Name {2}\" ;",
+            "EXTENDED \"Number {1}\"",
+            "\"Description {3}\" ;");
+
+        Assert.Equal(("Name", true, false), (Field(form, "NAME").DisplayName, Field(form, "NAME").IsBasic, Field(form, "NAME").IsHidden));
+        Assert.Equal(("Description", false, false), (Field(form, "DESC").DisplayName, Field(form, "DESC").IsBasic, Field(form, "DESC").IsHidden));
+    }
+
+    [Fact]
     public void ParserHeaderVariants()
     {
         var plain = Parse("FORM \"Menu\", \"FILE\";");

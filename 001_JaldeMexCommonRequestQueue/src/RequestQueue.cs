@@ -105,7 +105,7 @@ namespace JaldeMex.Common.RequestQueue
             {
                 // This event signals that the blocker has reached the worker thread. Until then,
                 // earlier queued work may still be running.
-                var lockEventB = new ManualResetEvent(false);
+                using var lockEventB = new ManualResetEvent(false);
 
                 //add a task to the queue that just waits for permission to unlock
                 QueueRequest(() =>

@@ -42,9 +42,13 @@ namespace JaldeMex.FrmModel.Parser {
         private const string FieldPattern =
             @"(?<column_id>[0-9]+):[\s]+(?:""(?<column_name>[\w][\w\s\-]*)""),[\s]*(?<max_length>[0-9]+),[\s]*(?<access_mode>readwrite_foreign|readonly_foreign|readonly|readwrite|button_foreign)(?:,[\s]*not_searchable)?(?:,[\s]*""(?<linked_sources>[^""]+)"",[\s]*""(?<linked_field>[^""]+)""(?:,[\s]*""(?<linked_filter>[^""]+)"")?)?";
 
-        private const string NormalPattern = @"NORMAL[\s\n\r]*""(?<display>[^""]*)""";
+        /// <summary>
+        /// The display group takes every quoted string of the section, up to its ';'; the quotes
+        /// left between them end a display name as a line break does.
+        /// </summary>
+        private const string NormalPattern = @"NORMAL[\s\n\r]*(?<display>(?:""[^""]*""[\s\n\r]*)+)";
 
-        private const string ExtendedPattern = @"EXTENDED[\s\n\r]*""(?<display>[^""]*)""";
+        private const string ExtendedPattern = @"EXTENDED[\s\n\r]*(?<display>(?:""[^""]*""[\s\n\r]*)+)";
 
         /// <summary>
         /// Each "{n}" in a display string binds the text before it on the same line to column n,

@@ -40,7 +40,8 @@ namespace JaldeMex.ConfigBrowseProvider.Utilities
         /// <returns>A new node which copies all of its properties from source with direct children that do not have any children</returns>
         public static Node CopyWithDirectChildren(this Node node)
         {
-            // Only one level of children is kept; each child's own children are dropped.
+            // Only one level of children is kept; each child's own children are dropped. A node
+            // without children gives a copy whose Children is null, as CopyWithoutChildren does.
             var cloneable = node.Entity as ICloneable;
             return new Node
             {
@@ -49,7 +50,7 @@ namespace JaldeMex.ConfigBrowseProvider.Utilities
                 UniqueName = node.UniqueName, 
                 EntityType = node.EntityType, 
                 Entity = cloneable == null ? node.Entity : cloneable.Clone(), 
-                Children = node.Children.Select(x => x.CopyWithoutChildren()).ToArray()
+                Children = node.Children?.Select(x => x.CopyWithoutChildren()).ToArray()
             };
         }
     }
