@@ -18,12 +18,12 @@ namespace JaldeMex.Common.RequestQueue
         /// This is a per-thread lock depth. It lets a locking thread nest lock calls and skip the
         /// queue, while other threads still see zero.
         /// </summary>
-        private readonly ThreadLocal<int> threadlocalIsLocked = new ThreadLocal<int>();
+        private readonly ThreadLocal<int> threadLockDepth = new ThreadLocal<int>();
         /// <summary>
         /// This event releases the blocker task that holds the worker thread during a lock. Being
         /// auto-reset, one Set frees exactly one waiting blocker.
         /// </summary>
-        private readonly AutoResetEvent lockEventA = new AutoResetEvent(false);
+        private readonly AutoResetEvent unlockEvent = new AutoResetEvent(false);
         private QueueTaskScheduler scheduler;
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace JaldeMex.Common.RequestQueue
             IsLocked = false;
             // This only sets the value for the constructing thread. Every other thread starts from
             // the ThreadLocal default of zero.
-            threadlocalIsLocked.Value = (0);
+            threadLockDepth.Value = 0;
         }
 
         public TaskScheduler TaskScheduler { get { return scheduler; } }
@@ -48,7 +48,7 @@ namespace JaldeMex.Common.RequestQueue
         {
             // The queue thread is parked in the blocker task here, so queuing would deadlock. The
             // caller already has exclusive use, so it runs the work inline.
-            if (threadlocalIsLocked.Value > 0)
+            if (threadLockDepth.Value > 0)
             {
                 //doing this synchronously gives a bit better performance without any side effects
                 var result = func.Invoke();
@@ -96,31 +96,31 @@ namespace JaldeMex.Common.RequestQueue
 
         public void LockQueueToCurrentThread()
         {
-            if (threadlocalIsLocked.Value > 0)
+            if (threadLockDepth.Value > 0)
             {
                 //already locked
-                threadlocalIsLocked.Value += 1;
+                threadLockDepth.Value += 1;
             }
             else
             {
                 // This event signals that the blocker has reached the worker thread. Until then,
                 // earlier queued work may still be running.
-                using var lockEventB = new ManualResetEvent(false);
+                using var blockerStartedEvent = new ManualResetEvent(false);
 
                 //add a task to the queue that just waits for permission to unlock
                 QueueRequest(() =>
                 {
-                    lockEventB.Set();
+                    blockerStartedEvent.Set();
                     // The worker thread stays here, so nothing else queued can run until
-                    // UnlockQueue sets lockEventA.
-                    lockEventA.WaitOne();
+                    // UnlockQueue sets unlockEvent.
+                    unlockEvent.WaitOne();
                 }, CancellationToken.None);
 
                 //wait for the task to run.
-                lockEventB.WaitOne();
+                blockerStartedEvent.WaitOne();
                 // The depth goes up only after the blocker is running. This ensures inline
                 // execution starts only once the worker is idle.
-                threadlocalIsLocked.Value += 1;
+                threadLockDepth.Value += 1;
                 IsLocked = true;
             }
         }
@@ -129,10 +129,10 @@ namespace JaldeMex.Common.RequestQueue
         {
             // Each lock call needs one matching unlock on the same thread. Only the final unlock,
             // which brings the depth to zero, releases the blocker.
-            threadlocalIsLocked.Value -= 1;
-            if (threadlocalIsLocked.Value > 0) return;
+            threadLockDepth.Value -= 1;
+            if (threadLockDepth.Value > 0) return;
             IsLocked = false;
-            lockEventA.Set();
+            unlockEvent.Set();
         }
 
 
