@@ -126,10 +126,10 @@ namespace JaldeMex.FrmModel.Parser {
                 // Duplicate field names keep their first entry, and the remaining keys are
                 // renumbered 1..n. Index drops by the same gap, e.g. keys 1,2,4 become 1,2,3 and
                 // the field at key 4 gets Index 3.
-                var fieldDefinitionsSorted = fieldDefinitions.GroupBy(f => f.Value.Name).Select(f => f.First()).ToDictionary(f => f.Key, f => f.Value);
+                var distinctFieldDefinitions = fieldDefinitions.GroupBy(f => f.Value.Name).Select(f => f.First()).ToDictionary(f => f.Key, f => f.Value);
                 fieldDefinitions.Clear();
                 var currentIndex = 1;
-                foreach (var fieldDefinition in fieldDefinitionsSorted) {
+                foreach (var fieldDefinition in distinctFieldDefinitions) {
                     if(fieldDefinition.Key > currentIndex) {
                         fieldDefinition.Value.Index -= (fieldDefinition.Key - currentIndex);
                     }

@@ -12,9 +12,9 @@ namespace JaldeMex.FrmModel.Reader {
     /// </summary>
     public class FrmReader : IBlockReader, IDisposable {
         private static readonly string[] prefixes = {
-            "COMMAND",
-            "DEFAULTFILES",
-            "PRINTHDR",
+            CommandPrefix,
+            DefaultFilesPrefix,
+            PrintHeaderPrefix,
             FormPrefix,
             MenuPrefix
         };
@@ -117,8 +117,7 @@ namespace JaldeMex.FrmModel.Reader {
         // if the last line has been read by peek operation, it will be stored in peeks and dequeue within the next read operation
         public override string ReadLine() {
             if (peeks.Count > 0) {
-                var lastPeek = peeks.Dequeue();
-                return lastPeek;
+                return peeks.Dequeue();
             }
 
             return base.ReadLine();
