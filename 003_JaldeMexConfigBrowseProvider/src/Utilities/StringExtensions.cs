@@ -30,9 +30,7 @@ namespace JaldeMex.ConfigBrowseProvider.Utilities
         public static HashSet<string> GetTrimmedStringHashSetByToken(this string source, string separator)
         {
             // Case-insensitive, so "Tag" and "tag" count as one member.
-            var result = new HashSet<string>(GetTrimmedArrangedTokens(source, separator), StringComparer.OrdinalIgnoreCase);
-
-            return result;
+            return new HashSet<string>(GetTrimmedArrangedTokens(source, separator), StringComparer.OrdinalIgnoreCase);
         }
 
         public static IEnumerable<string> GetTrimmedArrangedTokens(this string source, string separator)
