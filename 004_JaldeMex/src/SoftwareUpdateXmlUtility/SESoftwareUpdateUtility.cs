@@ -57,10 +57,10 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
     public void Initialize()
     {
       // 'using' is used to ensure the registry hive is closed after it is opened
-      using (RegistryKey is64KeyHive = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+      using (RegistryKey keyHive64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
       {
         // 'if' ensures it is not "NULL" when calling close() using the above 'using'
-        if (is64KeyHive != null)
+        if (keyHive64 != null)
         {
           // The 64-bit view is checked first. Its value wins, because Initialize(object) ignores
           // later values once LiveUpdateInstalled is true.
@@ -68,28 +68,27 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
               LogLevel.INFO,
               EmbeddedResourcesUtility.GetString("Logger_SESoftwareUpdateUtility_RegistrySearch_Msg", "Checking if the registry key \"{0}\" exists in \"{1}\".", CultureInfo.InvariantCulture),
               liveUpdateRegistryKeyPath,
-              is64KeyHive.Name);
+              keyHive64.Name);
 
           // 'using' is used to ensure the method Dispose() is called, for cautiousness
-          using (RegistryKey key = is64KeyHive.OpenSubKey(liveUpdateRegistryKeyPath))
+          using (RegistryKey key = keyHive64.OpenSubKey(liveUpdateRegistryKeyPath))
           {
             // 'if' checks if the value is NULL
             if (key != null)
             {
-              object productVersion = key.GetValue(xmlConfigDirectoryRegistryValueName);
               // A missing value comes back as null and is ignored, so the 32-bit view below still
               // gets a chance.
-              Initialize(productVersion);
+              Initialize(key.GetValue(xmlConfigDirectoryRegistryValueName));
             }
           }
         }
       }
 
       // 'using' is used to ensure the registry hive is closed after it is opened
-      using (RegistryKey is32KeyHive = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+      using (RegistryKey keyHive32 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
       {
         // 'if' ensures it is not "NULL" when calling close() using the above 'using'
-        if (is32KeyHive != null)
+        if (keyHive32 != null)
         {
           // On a 32-bit OS both views map to the same hive. The same key may then be read twice,
           // and the second read has no effect.
@@ -97,16 +96,15 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
               LogLevel.INFO,
               EmbeddedResourcesUtility.GetString("Logger_SESoftwareUpdateUtility_RegistrySearch_Msg", "Checking if the registry key \"{0}\" exists in \"{1}\".", CultureInfo.InvariantCulture),
               liveUpdateRegistryKeyPath,
-              is32KeyHive.Name);
+              keyHive32.Name);
 
           // 'using' is used to ensure the method Dispose() is called, for cautiousness
-          using (RegistryKey key = is32KeyHive.OpenSubKey(liveUpdateRegistryKeyPath))
+          using (RegistryKey key = keyHive32.OpenSubKey(liveUpdateRegistryKeyPath))
           {
             // 'if' checks if the value is NULL
             if (key != null)
             {
-              object productVersion = key.GetValue(xmlConfigDirectoryRegistryValueName);
-              Initialize(productVersion);
+              Initialize(key.GetValue(xmlConfigDirectoryRegistryValueName));
             }
           }
         }
