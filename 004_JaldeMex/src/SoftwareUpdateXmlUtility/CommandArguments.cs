@@ -36,12 +36,12 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
     private readonly string versionSwitch = "-v";
 
     /// <summary>
-    /// Name part one identifier.
+    /// Name part two identifier.
     /// </summary>
     private readonly string nameSwitch = "-n";
 
     /// <summary>
-    /// Name part two identifier.
+    /// Name part one identifier.
     /// </summary>
     private readonly string productSwitch = "-p";
 
@@ -136,8 +136,8 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
         int i = 0;
 
         string productSwitchArg = string.Empty;
-        string nameSwitch = string.Empty;
-        string typeSwitch = string.Empty;
+        string nameSwitchArg = string.Empty;
+        string typeSwitchArg = string.Empty;
 
         // Every switch that takes a value advances i past that value inside the loop body. Values
         // are therefore never tested as switches themselves.
@@ -167,11 +167,11 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
           }
           else if (this.Args[i] == this.nameSwitch)
           {
-            nameSwitch = this.Args[++i];
+            nameSwitchArg = this.Args[++i];
           }
           else if (this.Args[i] == this.typeSwitch)
           {
-            typeSwitch = this.Args[++i];
+            typeSwitchArg = this.Args[++i];
           }
           else if (this.Args[i] == this.versionSwitch)
           {
@@ -201,8 +201,8 @@ namespace JaldeMex.SoftwareUpdateXmlUtility
             CultureInfo.InvariantCulture,
             "{0}{1}{2}",
             productSwitchArg,
-            nameSwitch,
-            typeSwitch);
+            nameSwitchArg,
+            typeSwitchArg);
 
         this.LogDetails();
       }
