@@ -92,7 +92,7 @@ namespace JaldeMex.Logging
               // Writes a fallback message when the log statement could not be processed
               if (sw != null)
               {
-                string fallbackMessage = string.Format(CultureInfo.InvariantCulture, "### ERROR: An exception({2}) was reported processing the loggin message statement with function '{0}' and format '{1}' ###\n\n", Logger.__FUNCTION_(), format, e.Message);
+                string fallbackMessage = string.Format(CultureInfo.InvariantCulture, "### ERROR: An exception({2}) was reported processing the loggin message statement with function '{0}' and format '{1}' ###\n\n", Logger.GetCallingFunctionName(), format, e.Message);
                 sw.WriteLine(fallbackMessage);
                 sw.Flush();
                 sw.Close();
@@ -109,10 +109,10 @@ namespace JaldeMex.Logging
               // A format string whose placeholders exceed the arguments throws FormatException
               // here. That is caught below and replaced by the fallback line.
               string userMessage = string.Format(CultureInfo.InvariantCulture, format, variableArguments);
-              // __FUNCTION_ looks two frames up from itself, past Append, so it is correct only
-              // when called directly from Append or from the lambda. From the lambda it names a
-              // different frame.
-              sw.WriteLine(dt.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "\t" + level.ToString("f") + "\t" + Logger.__FUNCTION_() + "\t" + userMessage);
+              // GetCallingFunctionName looks two frames up from itself, past Append, so it is
+              // correct only when called directly from Append or from the lambda. From the lambda
+              // it names a different frame.
+              sw.WriteLine(dt.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "\t" + level.ToString("f") + "\t" + Logger.GetCallingFunctionName() + "\t" + userMessage);
 
               sw.Flush();
               sw.Close();
@@ -136,7 +136,7 @@ namespace JaldeMex.Logging
     /// Gets the name of the function making the call to log a message.
     /// </summary>
     /// <returns>Name of the function making the call.</returns>
-    private static string __FUNCTION_()
+    private static string GetCallingFunctionName()
     {
       // "2" identifies the call two steps back in the stack...in this case its being called by the Logger
       StackFrame frame = new StackFrame(2);
@@ -145,9 +145,7 @@ namespace JaldeMex.Logging
       MethodBase method = frame.GetMethod();
 
       // builds a string containing the classname scope and the method name.
-      string format = string.Format(CultureInfo.InvariantCulture, "{0}::{1}", method.ReflectedType.Name, method.Name);
-
-      return format;
+      return string.Format(CultureInfo.InvariantCulture, "{0}::{1}", method.ReflectedType.Name, method.Name);
     }
 
     /// <summary>
