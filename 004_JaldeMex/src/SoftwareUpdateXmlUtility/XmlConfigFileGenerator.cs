@@ -323,8 +323,7 @@ public class XmlConfigFileGenerator
         /// <returns>The file paths.</returns>
         private string[] GetFilePaths()
         {
-            string[] filePaths = Directory.GetFiles(this.XMLFolderPath, this.GetFileName(), System.IO.SearchOption.TopDirectoryOnly);
-            return filePaths;
+            return Directory.GetFiles(this.XMLFolderPath, this.GetFileName(), SearchOption.TopDirectoryOnly);
         }
 
         /// <summary>
